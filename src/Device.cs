@@ -1,0 +1,7 @@
+namespace Alleza.VideoCapture
+{
+    public abstract class Device
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Alleza.VideoCapture
+{
+    public class ImageOverlay : Overlay
+    {
+        public string FileName { get; set; }
+    }
+}
