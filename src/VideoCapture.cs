@@ -268,7 +268,7 @@ namespace Alleza.VideoCapture
                 this._state = State.Running;
             }
             
-            return 1;
+            return state;
         }
 
         public void Snapshot(String fileName, int iOutputImageType)

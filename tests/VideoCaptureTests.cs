@@ -103,6 +103,10 @@ namespace Alleza.VideoCapture.Tests
 
             capture.Encoder.AudioBitrate = 160000;
             capture.Encoder.H264Profile = H264Profile.High;
+            capture.OutputFile = Path.Combine(outputFile, "capture.mp4");
+            Assert.NotEqual(1, capture.Start());
+            Assert.False(capture.IsRunning);
+            capture.OutputFile = outputFile;
             Assert.Equal(1, capture.Start());
             Assert.True(capture.IsRunning);
             capture.Stop();
