@@ -242,17 +242,13 @@ namespace Alleza.VideoCapture
                 VideoCaptureFoundation.setAudioDevice(AudioDevice.Name);
                 VideoCaptureFoundation.setAudioBitrate(Encoder.AudioBitrate);
 
-                String strOutputFile = OutputFile;
-
-                if(!IsValidFilename(strOutputFile))
+                if(!IsValidFilename(OutputFile))
                 {
                     return -4;
                 }
-                VideoCaptureFoundation.setOutputFile(strOutputFile);
+                VideoCaptureFoundation.setOutputFile(OutputFile);
             }
 
-            IntPtr hWindow = Window;
-            
             VideoCaptureFoundation.setFrameRate(VideoDevice.FrameRate);
             VideoCaptureFoundation.setDisplayWindow(Window);
 
